@@ -38,7 +38,6 @@ namespace UnityEngine
                 if (!g.root.kept)
                     g.Kill();
             }
-            routines.RemoveAll(r => !r.owner);
             Application.loadedLevel = level;
             int first = components.Count;
             levels[level]();
