@@ -56,7 +56,9 @@ public static class Player
                 toggle.isOn = !toggle.isOn;
                 break;
             case "key":
+                /* Down for a frame, then up for one */
                 Input.held.Add(Enum.Parse<KeyCode>(words[1]));
+                frames = 2;
                 break;
             case "wait":
                 frames = (int)Math.Round(double.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture) * 60);

@@ -61,6 +61,7 @@ namespace UnityEngine
                         Step(r.owner, r.body);
                 }
             }
+            Input.last = new HashSet<KeyCode>(Input.held);
             if (next >= 0)
             {
                 int level = next;
@@ -145,16 +146,18 @@ namespace UnityEngine
     public static class Input
     {
         public static HashSet<KeyCode> held = new HashSet<KeyCode>();
+        public static HashSet<KeyCode> last = new HashSet<KeyCode>();
 
-        public static bool GetKey(KeyCode key)
+        /* Down in this frame and not in the one before */
+        public static bool GetKeyDown(KeyCode key)
         {
-            return held.Contains(key);
+            return held.Contains(key) && !last.Contains(key);
         }
     }
 
     public static class Time
     {
-        public static readonly float deltaTime = 1f / 60;
+        public static float deltaTime = 1f / 60;
     }
 
     public static class Random

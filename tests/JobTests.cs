@@ -24,6 +24,14 @@ public class JobTests
         Play.Do("key Escape");
         Assert.Equal(0, Application.loadedLevel);
 
+        /* Escape held for some frames on the rules goes back to the menu and no further */
+        Play.Do("button nav_Rules");
+        Input.held.Add(KeyCode.Escape);
+        for (int i = 0; i < 5; i++)
+            Engine.Frame();
+        Input.held.Clear();
+        Assert.Equal((0, false), (Application.loadedLevel, Engine.quit));
+
         StringWriter output = new StringWriter();
         TextWriter console = Console.Out;
         Console.SetOut(output);
@@ -91,6 +99,11 @@ public class JobTests
         Assert.True(Play.Audio.audio_buffalo.isPlaying);
         Assert.Equal((cowboy, 10), (game.boardPawns[6, 4], Play.Buffalos().Count));
         Assert.Equal("enemy_turn", game.state);
+
+        /* At a low frame rate a pawn still comes to rest on its cell */
+        Time.deltaTime = 0.05f;
+        Play.Move(5, 7, 5, 6);
+        Assert.Equal(("Buffalo", "your_turn"), (game.boardPawns[5, 6].tag, game.state));
     }
 
     [Fact]

@@ -11,6 +11,7 @@ public static class Play
     public static void Start(params string[] commands)
     {
         PlayerPrefs.DeleteAll();
+        Time.deltaTime = 1f / 60;
         Application.platform = RuntimePlatform.Android;
         Engine.Open(Player.Levels);
         Do(commands);

@@ -35,7 +35,7 @@ public class Navigation : MonoBehaviour {
 	}
 	
 	public virtual void Update () {
-		if(Input.GetKey(KeyCode.Escape)) {
+		if(Input.GetKeyDown(KeyCode.Escape)) {
 			if(Application.loadedLevel == 0)
 				Application.Quit();
 			else

@@ -252,7 +252,7 @@ public class Pawn : MonoBehaviour
         if (isMoving)
         {
             Vector2 direction = (destinationPosition - transform.position);
-            if (direction.magnitude > THRESHOLD)
+            if (direction.magnitude > THRESHOLD && direction.magnitude > SPEED * Time.deltaTime)
             {
                 direction.Normalize();
                 transform.position = transform.position + (Vector3)(direction * SPEED * Time.deltaTime);
