@@ -90,11 +90,6 @@ namespace UnityEngine
             transform = AddComponent<Transform>();
         }
 
-        public GameObject gameObject
-        {
-            get { return this; }
-        }
-
         public GameObject root
         {
             get { return parent == null ? this : parent.root; }

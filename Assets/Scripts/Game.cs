@@ -139,49 +139,41 @@ public class Game : MonoBehaviour
         switch (state)
         {
             case "your_turn":
-                float transp_1 = 0.3f;
                 Color yourPanelColor_1 = yourPanel.color;
-                yourPanelColor_1.a = transp_1;
+                yourPanelColor_1.a = 0.3f;
                 yourPanel.color = yourPanelColor_1;
-                int transp_2 = 1;
                 Color enemyPanelColor_1 = enemyPanel.color;
-                enemyPanelColor_1.a = transp_2;
+                enemyPanelColor_1.a = 1;
                 enemyPanel.color = enemyPanelColor_1;
                 state = "enemy_turn";
                 break;
             case "enemy_turn":
-                int transp_3 = 1;
                 Color yourPanelColor_2 = yourPanel.color;
-                yourPanelColor_2.a = transp_3;
+                yourPanelColor_2.a = 1;
                 yourPanel.color = yourPanelColor_2;
-                float transp_4 = 0.3f;
                 Color enemyPanelColor_2 = enemyPanel.color;
-                enemyPanelColor_2.a = transp_4;
+                enemyPanelColor_2.a = 0.3f;
                 enemyPanel.color = enemyPanelColor_2;
                 state = "your_turn";
                 break;
             default:
                 if (!this.isCowboy)
                 {
-                    int transp_5 = 1;
                     Color yourPanelColor_3 = yourPanel.color;
-                    yourPanelColor_3.a = transp_5;
+                    yourPanelColor_3.a = 1;
                     yourPanel.color = yourPanelColor_3;
-                    float transp_6 = 0.3f;
                     Color enemyPanelColor_3 = enemyPanel.color;
-                    enemyPanelColor_3.a = transp_6;
+                    enemyPanelColor_3.a = 0.3f;
                     enemyPanel.color = enemyPanelColor_3;
                     state = "your_turn";
                 }
                 else
                 {
-                    float transp_7 = 0.3f;
                     Color yourPanelColor_4 = yourPanel.color;
-                    yourPanelColor_4.a = transp_7;
+                    yourPanelColor_4.a = 0.3f;
                     yourPanel.color = yourPanelColor_4;
-                    int transp_8 = 1;
                     Color enemyPanelColor_4 = enemyPanel.color;
-                    enemyPanelColor_4.a = transp_8;
+                    enemyPanelColor_4.a = 1;
                     enemyPanel.color = enemyPanelColor_4;
                     state = "enemy_turn";
                 }
@@ -219,7 +211,7 @@ public class Game : MonoBehaviour
         {
             for (y = 1; y <= 7; y++)
             {
-                if ((bool)boardPawns[x, y] && boardPawns[x, y].tag == "Buffalo")
+                if (boardPawns[x, y] && boardPawns[x, y].tag == "Buffalo")
                 {
                     Transform buffalo = boardPawns[x, y];
                     
@@ -285,8 +277,8 @@ public class Game : MonoBehaviour
         ai = gameObject.GetComponent(typeof(AI)) as AI;
         yourPanel = GameObject.Find("YourPanel").GetComponent(typeof(Image)) as Image;
         enemyPanel = GameObject.Find("EnemyPanel").GetComponent(typeof(Image)) as Image;
-        endGamePanel = GameObject.Find("EndGamePanel").gameObject;
-        winnerBuffalosText = GameObject.Find("WinnerBuffalosText").gameObject;
-        winnerCowboyText = GameObject.Find("WinnerCowboyText").gameObject;
+        endGamePanel = GameObject.Find("EndGamePanel");
+        winnerBuffalosText = GameObject.Find("WinnerBuffalosText");
+        winnerCowboyText = GameObject.Find("WinnerCowboyText");
     }
 }
