@@ -28,7 +28,7 @@ public class AI : MonoBehaviour {
 			mostForwardBuffalos = new List<int>();
 			Transform bestBuffalo = null;
 			Vector3 bestPosition = new Vector3();
-			Pawn bestBuffaloPawn = null;
+			Pawn buffaloPawn = null;
 			
 			for(int bi = 1; bi <= 11; bi++) {
 				for(int bj = 1; bj <= 7; bj++) {
@@ -38,22 +38,22 @@ public class AI : MonoBehaviour {
 						} else if(game.boardPawns[bi,bj].tag == "Dog") {
 							dogsPositions.Add(game.boardPawns[bi,bj].position);
 						} else if(game.boardPawns[bi,bj].tag == "Buffalo") {
-							int max_wfs;
+							int max_points;
 						
 							if(difficulty > 1) {	
 								if(game.turn <= 15)
-									max_wfs = (25 - 6) - game.turn;	
+									max_points = (25 - 6) - game.turn;	
 								else
-									max_wfs = 0;
+									max_points = 0;
 							} else {
-								max_wfs = 25 - 6;
+								max_points = 25 - 6;
 							}
 
-							bestBuffaloPawn = (Pawn)game.boardPawns[bi,bj].GetComponent(typeof(Pawn));
+							buffaloPawn = (Pawn)game.boardPawns[bi,bj].GetComponent(typeof(Pawn));
 							if(!game.boardPawns[bi,bj-1])
-								bestBuffaloPawn.considerationPoints = Random.Range(0,max_wfs+1);
+								buffaloPawn.considerationPoints = Random.Range(0,max_points+1);
 							else
-								bestBuffaloPawn.considerationPoints = 0;
+								buffaloPawn.considerationPoints = 0;
 
 							buffalosPositions.Add(game.boardPawns[bi,bj].position);
 						}
@@ -62,12 +62,12 @@ public class AI : MonoBehaviour {
 			}
 			
 			if(game.isCowboy) {
-				int tamattc = buffalosPositions.Count;
-				Vector3 attc;
-				for(int kk = 0; kk < tamattc; kk++) {
-					attc = buffalosPositions[kk];
-					bestBuffaloPawn = (Pawn)game.boardPawns[(int)attc.x,(int)attc.y].GetComponent(typeof(Pawn));
-					if(!game.boardPawns[(int)attc.x,(int)attc.y-1]) {
+				int buffalosCount = buffalosPositions.Count;
+				Vector3 buffaloPosition;
+				for(int kk = 0; kk < buffalosCount; kk++) {
+					buffaloPosition = buffalosPositions[kk];
+					buffaloPawn = (Pawn)game.boardPawns[(int)buffaloPosition.x,(int)buffaloPosition.y].GetComponent(typeof(Pawn));
+					if(!game.boardPawns[(int)buffaloPosition.x,(int)buffaloPosition.y-1]) {
 						
 						// Comparación para añadir consideración si es el búfalo más avanzado
 						
@@ -76,49 +76,49 @@ public class AI : MonoBehaviour {
 						// Comparación para añadir consideración si el búfalo se encuentra en la misma colmuna que el cowboy o un perro
 						
 						if(thisBuffaloIsInLineWithDogOrCowboy(kk))
-							bestBuffaloPawn.considerationPoints += CP_BUFFALO_IN_ENEMY_X;
+							buffaloPawn.considerationPoints += CP_BUFFALO_IN_ENEMY_X;
 						
 						// Comparación para añadir consideración si el búfalo se encuentra en situación "suicida"
 						
 						if(thisBuffaloIsKamikaze(kk))
-							bestBuffaloPawn.considerationPoints += CP_BUFFALO_KAMIKAZE;
+							buffaloPawn.considerationPoints += CP_BUFFALO_KAMIKAZE;
 						
 						if(difficulty>1 && thisBuffaloTryToEscapeFromCowboy(kk))
-							bestBuffaloPawn.considerationPoints += CP_BUFFALO_TRY_TO_ESCAPE_FROM_COWBOY;
+							buffaloPawn.considerationPoints += CP_BUFFALO_TRY_TO_ESCAPE_FROM_COWBOY;
 						
 						// Comparación para añadir consideración si el búfalo puede huir del cowboy en el próximo movimiento
 						
 						if(thisBuffaloCanEscapeFromCowboy(kk))
-							bestBuffaloPawn.considerationPoints += CP_BUFFALO_CAN_ESCAPE_FROM_COWBOY;
+							buffaloPawn.considerationPoints += CP_BUFFALO_CAN_ESCAPE_FROM_COWBOY;
 						
 						// Consideración si es el búfalo más lejos del cowboy (de momento con la distancia vertical)
 						
-						float dist = ((attc-cowboyPosition).magnitude) * 1.5f;
-						bestBuffaloPawn.considerationPoints += (int)(dist - (7-attc.y));
+						float dist = ((buffaloPosition-cowboyPosition).magnitude) * 1.5f;
+						buffaloPawn.considerationPoints += (int)(dist - (7-buffaloPosition.y));
 					}
 				}
 				
-				for(int kk = 0; kk < tamattc; kk++) {
-					attc = buffalosPositions[kk];
-					bestBuffaloPawn = (Pawn)game.boardPawns[(int)attc.x,(int)attc.y].GetComponent(typeof(Pawn));
-					if(!game.boardPawns[(int)attc.x,(int)attc.y-1]) {
+				for(int kk = 0; kk < buffalosCount; kk++) {
+					buffaloPosition = buffalosPositions[kk];
+					buffaloPawn = (Pawn)game.boardPawns[(int)buffaloPosition.x,(int)buffaloPosition.y].GetComponent(typeof(Pawn));
+					if(!game.boardPawns[(int)buffaloPosition.x,(int)buffaloPosition.y-1]) {
 						// Consideración para búfalo más avanzado
-						if(attc.y <= 5 && mostForwardBuffalos.Count != 0) {
+						if(buffaloPosition.y <= 5 && mostForwardBuffalos.Count != 0) {
 							Vector3 pos = buffalosPositions[mostForwardBuffalos[0]];
 							int mostforward = (int)pos.y;
-							bestBuffaloPawn.considerationPoints += (CP_BUFFALO_MOST_FORWARD - (mostforward - (int)attc.y));
+							buffaloPawn.considerationPoints += (CP_BUFFALO_MOST_FORWARD - (mostforward - (int)buffaloPosition.y));
 						}
 						
-						if(attc.y == 2) {
-							bestBuffalo = game.boardPawns[(int)attc.x,(int)attc.y];
+						if(buffaloPosition.y == 2) {
+							bestBuffalo = game.boardPawns[(int)buffaloPosition.x,(int)buffaloPosition.y];
 							break;
 						}
 						
 						if(!bestBuffalo) {
-							bestBuffalo = game.boardPawns[(int)attc.x,(int)attc.y];
+							bestBuffalo = game.boardPawns[(int)buffaloPosition.x,(int)buffaloPosition.y];
 						} else {
-							if(bestBuffaloPawn.considerationPoints > ((Pawn)bestBuffalo.GetComponent(typeof(Pawn))).considerationPoints)
-								bestBuffalo = game.boardPawns[(int)attc.x,(int)attc.y];
+							if(buffaloPawn.considerationPoints > ((Pawn)bestBuffalo.GetComponent(typeof(Pawn))).considerationPoints)
+								bestBuffalo = game.boardPawns[(int)buffaloPosition.x,(int)buffaloPosition.y];
 						}
 					}
 				}
@@ -163,7 +163,7 @@ public class AI : MonoBehaviour {
 		} else {
 			if(difficulty == 2 || (difficulty == 3 && game.turn > 25)) {
 				for(int jj = 0; jj < dogsPositions.Count; jj++) {
-					Vector3 dog = (Vector3)dogsPositions[jj];
+					Vector3 dog = dogsPositions[jj];
 					if(buffalo.x == dog.x) {
 						return true;
 					}
