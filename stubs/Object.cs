@@ -119,14 +119,9 @@ namespace UnityEngine
             return c;
         }
 
-        public Component GetComponent(Type type)
-        {
-            return components.Find(type.IsInstanceOfType);
-        }
-
         public T GetComponent<T>() where T : Component
         {
-            return (T)GetComponent(typeof(T));
+            return (T)components.Find(c => c is T);
         }
 
         public void Kill()
@@ -166,11 +161,6 @@ namespace UnityEngine
         public string tag
         {
             get { return gameObject.tag; }
-        }
-
-        public Component GetComponent(Type type)
-        {
-            return gameObject.GetComponent(type);
         }
 
         public T GetComponent<T>() where T : Component

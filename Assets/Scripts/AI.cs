@@ -49,7 +49,7 @@ public class AI : MonoBehaviour {
 								max_points = 25 - 6;
 							}
 
-							buffaloPawn = (Pawn)game.boardPawns[bi,bj].GetComponent(typeof(Pawn));
+							buffaloPawn = game.boardPawns[bi,bj].GetComponent<Pawn>();
 							if(!game.boardPawns[bi,bj-1])
 								buffaloPawn.considerationPoints = Random.Range(0,max_points+1);
 							else
@@ -66,7 +66,7 @@ public class AI : MonoBehaviour {
 				Vector3 buffaloPosition;
 				for(int kk = 0; kk < buffalosCount; kk++) {
 					buffaloPosition = buffalosPositions[kk];
-					buffaloPawn = (Pawn)game.boardPawns[(int)buffaloPosition.x,(int)buffaloPosition.y].GetComponent(typeof(Pawn));
+					buffaloPawn = game.boardPawns[(int)buffaloPosition.x,(int)buffaloPosition.y].GetComponent<Pawn>();
 					if(!game.boardPawns[(int)buffaloPosition.x,(int)buffaloPosition.y-1]) {
 						
 						// Comparación para añadir consideración si es el búfalo más avanzado
@@ -100,7 +100,7 @@ public class AI : MonoBehaviour {
 				
 				for(int kk = 0; kk < buffalosCount; kk++) {
 					buffaloPosition = buffalosPositions[kk];
-					buffaloPawn = (Pawn)game.boardPawns[(int)buffaloPosition.x,(int)buffaloPosition.y].GetComponent(typeof(Pawn));
+					buffaloPawn = game.boardPawns[(int)buffaloPosition.x,(int)buffaloPosition.y].GetComponent<Pawn>();
 					if(!game.boardPawns[(int)buffaloPosition.x,(int)buffaloPosition.y-1]) {
 						// Consideración para búfalo más avanzado
 						if(buffaloPosition.y <= 5 && mostForwardBuffalos.Count != 0) {
@@ -117,7 +117,7 @@ public class AI : MonoBehaviour {
 						if(!bestBuffalo) {
 							bestBuffalo = game.boardPawns[(int)buffaloPosition.x,(int)buffaloPosition.y];
 						} else {
-							if(buffaloPawn.considerationPoints > ((Pawn)bestBuffalo.GetComponent(typeof(Pawn))).considerationPoints)
+							if(buffaloPawn.considerationPoints > bestBuffalo.GetComponent<Pawn>().considerationPoints)
 								bestBuffalo = game.boardPawns[(int)buffaloPosition.x,(int)buffaloPosition.y];
 						}
 					}
@@ -126,7 +126,7 @@ public class AI : MonoBehaviour {
 				bestPosition = new Vector3(bestBuffalo.position.x,bestBuffalo.position.y-1,bestBuffalo.position.z);
 			}
 		
-			((Pawn)bestBuffalo.GetComponent(typeof(Pawn))).move(bestPosition);
+			bestBuffalo.GetComponent<Pawn>().move(bestPosition);
 			
 		}
 		
@@ -217,6 +217,6 @@ public class AI : MonoBehaviour {
 	}
 	
 	public virtual void Main () {
-		game = (Game)gameObject.GetComponent(typeof(Game));
+		game = gameObject.GetComponent<Game>();
 	}
 }

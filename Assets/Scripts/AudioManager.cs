@@ -12,7 +12,7 @@ public class AudioManager : MonoBehaviour {
 	public virtual void playAudio(string id) {
 		
 		if(id == "music") {
-			((Music)GameObject.Find("Music").GetComponent(typeof(Music))).audio_music.Play()					;
+			GameObject.Find("Music").GetComponent<Music>().audio_music.Play();
 		} else if(audioEnabled) {
 			
 			switch(id) {
@@ -40,14 +40,14 @@ public class AudioManager : MonoBehaviour {
 				audioEnabled = false;
 		}
 		
-		((Toggle)GameObject.Find("Sound").GetComponent(typeof(Toggle))).isOn = audioEnabled;
+		GameObject.Find("Sound").GetComponent<Toggle>().isOn = audioEnabled;
 		
 	}
 	
 	public virtual void toggleAudio() {
 		
-		audioEnabled = ((Toggle)GameObject.Find("Sound").GetComponent(typeof(Toggle))).isOn;
-		AudioSource music = (AudioSource)GameObject.Find("Music").GetComponent(typeof(AudioSource));
+		audioEnabled = GameObject.Find("Sound").GetComponent<Toggle>().isOn;
+		AudioSource music = GameObject.Find("Music").GetComponent<AudioSource>();
 		
 		if(audioEnabled) {
 			PlayerPrefs.SetString("audioEnabled","1");

@@ -273,10 +273,10 @@ public class Game : MonoBehaviour
        This is useful to make easier the code managing. */
     public virtual void Main()
     {
-        audioManager = gameObject.GetComponent(typeof(AudioManager)) as AudioManager;
-        ai = gameObject.GetComponent(typeof(AI)) as AI;
-        yourPanel = GameObject.Find("YourPanel").GetComponent(typeof(Image)) as Image;
-        enemyPanel = GameObject.Find("EnemyPanel").GetComponent(typeof(Image)) as Image;
+        audioManager = gameObject.GetComponent<AudioManager>();
+        ai = gameObject.GetComponent<AI>();
+        yourPanel = GameObject.Find("YourPanel").GetComponent<Image>();
+        enemyPanel = GameObject.Find("EnemyPanel").GetComponent<Image>();
         endGamePanel = GameObject.Find("EndGamePanel");
         winnerBuffalosText = GameObject.Find("WinnerBuffalosText");
         winnerCowboyText = GameObject.Find("WinnerCowboyText");

@@ -9,7 +9,7 @@ public class LastMove : MonoBehaviour {
 	
 	public virtual void toggle() {
 		
-		lastMove = ((Toggle)GameObject.Find("LastMove").GetComponent(typeof(Toggle))).isOn;
+		lastMove = GameObject.Find("LastMove").GetComponent<Toggle>().isOn;
 		
 		if(lastMove)
 			PlayerPrefs.SetString("lastMove","1");
@@ -29,7 +29,7 @@ public class LastMove : MonoBehaviour {
 				lastMove = false;
 		}
 		
-		((Toggle)GameObject.Find("LastMove").GetComponent(typeof(Toggle))).isOn = lastMove;
+		GameObject.Find("LastMove").GetComponent<Toggle>().isOn = lastMove;
 		
 	}
 	
@@ -37,8 +37,8 @@ public class LastMove : MonoBehaviour {
 		
 		if(game.lastTiles.Length > 0) {
 			
-			Tile tile1 = (Tile)game.lastTiles[0].GetComponent(typeof(Tile));
-			Tile tile2 = (Tile)game.lastTiles[1].GetComponent(typeof(Tile));
+			Tile tile1 = game.lastTiles[0].GetComponent<Tile>();
+			Tile tile2 = game.lastTiles[1].GetComponent<Tile>();
 		
 			if(lastMove) {
 				tile1.setState(2);
@@ -53,7 +53,7 @@ public class LastMove : MonoBehaviour {
 	}
 	
 	public virtual void Main () {
-		game = (Game)GameObject.Find("Main Camera").GetComponent(typeof(Game));
+		game = GameObject.Find("Main Camera").GetComponent<Game>();
 	}
 	
 }

@@ -31,6 +31,6 @@ public class Music : MonoBehaviour
     /* Make a reference to the audio manager to manage sounds */
     public virtual void Main()
     {
-        audioManager = GameObject.Find("Main Camera").GetComponent(typeof(AudioManager)) as AudioManager;
+        audioManager = GameObject.Find("Main Camera").GetComponent<AudioManager>();
     }
 }

@@ -237,8 +237,8 @@ public class Pawn : MonoBehaviour
     /* Make a reference to the audio manager and to the game to manage sounds and game logic */
     public virtual void Main()
     {
-        audioManager = GameObject.Find("Main Camera").GetComponent(typeof(AudioManager)) as AudioManager;
-        game = GameObject.Find("Main Camera").GetComponent(typeof(Game)) as Game;
+        audioManager = GameObject.Find("Main Camera").GetComponent<AudioManager>();
+        game = GameObject.Find("Main Camera").GetComponent<Game>();
     }
 
     /* Check if the pawn moves to a new position.

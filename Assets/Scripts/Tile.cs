@@ -100,11 +100,11 @@ public class Tile : MonoBehaviour
                     this.setState(0);
                     game.selectedPawn = null;
                 }
-                else if ((game.selectedPawn.GetComponent(typeof(Pawn)) as Pawn).canMove(destinationPosition))
+                else if (game.selectedPawn.GetComponent<Pawn>().canMove(destinationPosition))
                 {
                     /* Play the sound and move the pawn if it can move */
                     audioManager.playAudio("click");
-                    (game.selectedPawn.GetComponent(typeof(Pawn)) as Pawn).move(destinationPosition);
+                    game.selectedPawn.GetComponent<Pawn>().move(destinationPosition);
                 }
             }
         }
@@ -113,7 +113,7 @@ public class Tile : MonoBehaviour
     /* Retrieve the audio manager and the game script to use them in the methods above */
     public virtual void Main()
     {
-        audioManager = GameObject.Find("Main Camera").GetComponent(typeof(AudioManager)) as AudioManager;
-        game = GameObject.Find("Main Camera").GetComponent(typeof(Game)) as Game;
+        audioManager = GameObject.Find("Main Camera").GetComponent<AudioManager>();
+        game = GameObject.Find("Main Camera").GetComponent<Game>();
     }
 }
