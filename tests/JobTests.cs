@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/* One test a job of JOBS.md, played from the menu as a user would */
+/* One test for each thing the game does for its user, played from the menu as a user would */
 public class JobTests
 {
     [Fact]

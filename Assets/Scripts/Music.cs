@@ -19,10 +19,8 @@ public class Music : MonoBehaviour
        the duplicated reference of the game object */
     public virtual void Start()
     {
-        GameObject[] music;
-        music = GameObject.FindGameObjectsWithTag("Music");
-        int musicCount = music.Length;
-        if (musicCount == 1)
+        GameObject[] music = GameObject.FindGameObjectsWithTag("Music");
+        if (music.Length == 1)
             audioManager.playAudio("music");
         else
             Destroy(music[1]);

@@ -45,7 +45,7 @@ public class Pawn : MonoBehaviour
             /* Calculate the distance from the current position to the cell I wanna move */
             Vector2 distance = transform.position - (Vector3)destinationPosition;
             float distance_module = distance.magnitude;
-            string pawnTag = transform.transform.tag;
+            string pawnTag = transform.tag;
             if (pawnTag == "Cowboy")
             {
                 if (destinationPosition.y == 1 || destinationPosition.y == 7)
